@@ -9,6 +9,10 @@ namespace ESCS
 	public partial class frmMain : System.Windows.Forms.Form
 	{
 		private const string sConfigHeader = "escs.cfg.2";
+		private static class States
+		{
+			public const int Norm = 0; //design
+		}
 
 		#region printpageborders
 		private void pnlMain_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
@@ -136,6 +140,10 @@ namespace ESCS
 					}
 				}
 			}
+		}
+		private void lblText_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			pTemp=new Point(e.X,e.Y);
 		}
 		private void lblText_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
@@ -298,9 +306,7 @@ namespace ESCS
 			string sDizi="";
 			try 
 			{
-				RichTextBox textBox = new RichTextBox();
-				textBox.LoadFile(sFileName,RichTextBoxStreamType.UnicodePlainText);
-				sDizi = textBox.Text;
+				sDizi = System.IO.File.ReadAllText(sFileName,System.Text.Encoding.Unicode);
 				return sDizi;
 			}
 			catch (Exception exp)

@@ -295,10 +295,10 @@ namespace ESCS {
          Point p2;
          CPoint kontrol, connectsiz;
 
-         if (cpBura.Side != CPoint.Sides.null_) { // yandaki cizgi var
+         if (cpBura.Side != CPoint.Sides.Null) { // yandaki cizgi var
             kontrol = cpBura;
             connectsiz = cp1;
-         } else if (cp1.Side != CPoint.Sides.null_) { //yan cizgi yok
+         } else if (cp1.Side != CPoint.Sides.Null) { //yan cizgi yok
             kontrol = cp1;
             connectsiz = cpBura;
          } else {
@@ -412,6 +412,39 @@ namespace ESCS {
             }
          }
          gLine = null; gDot = null;
+      }
+
+      /// <summary>
+      /// Tüm seçimleri kaldırır (gruplu seçim sürüklendiği yere bırakılır), sonra verileni seçer.
+      /// </summary>
+      public void pnlMainDeselect(object e) {
+         if (cntSelectedElements != null && cntSelectedElements.Visible) {
+            Point d = new Point(cntSelectedElements.Location.X - pnlMain.AutoScrollPosition.X, cntSelectedElements.Location.Y - pnlMain.AutoScrollPosition.Y);
+            foreach (Control c in alSelectedElements) {
+               switch (c.ToString()) {
+                  case "ESCS.Elements": ((Elements)c).Elements_Move(d); break;
+                  case "ESCS.Line":
+                     Line l = (Line)c;
+                     l.StartPoint = new Point(l.StartPoint.X + d.X, l.StartPoint.Y + d.Y);
+                     l.EndPoint = new Point(l.EndPoint.X + d.X, l.EndPoint.Y + d.Y);
+                     break;
+                  case "ESCS.Dot": ((Dot)c).Origin = new Point(((Dot)c).Origin.X + d.X, ((Dot)c).Origin.Y + d.Y); break;
+               }
+               c.Visible = true;
+            }
+            alSelectedElements.Clear();
+            cntSelectedElements.Visible = false;
+            cntSelectedElements.Location = pnlMain.AutoScrollPosition;
+         }
+         foreach (Control c in pnlMain.Controls) {
+            switch (c.ToString()) {
+               case "ESCS.Elements": if (((Elements)c).Selected) ((Elements)c).Selected = false; break;
+               case "ESCS.Line": if (((Line)c).Selected) ((Line)c).Selected = false; break;
+               case "ESCS.Dot": if (((Dot)c).Selected) ((Dot)c).Selected = false; break;
+            }
+         }
+         this.Selected = false;
+         pnlMainSelect(e);
       }
 
       /// <summary>
@@ -556,7 +589,7 @@ namespace ESCS {
                         //eğer birleşikse etiketlerine "..." verip birleşikliği bitiriyor
                         foreach (Elements eleman2 in eleman.alElements) {
                            eleman2.alElements.Remove(eleman);
-                           if (eleman.Type == Elements.ElementType.Kavram ||
+                           if (eleman.Type == Elements.ElementType.Role ||
                               eleman.Type == Elements.ElementType.ZamanRolesi ||
                               eleman.Type == Elements.ElementType.TersZamanRolesi)
                               eleman2.label1.Text = "...";
@@ -692,7 +725,7 @@ namespace ESCS {
                case "ESCS.Elements":
                   Elements eleman = (Elements)pnlMain.Controls[k];
                   if (eleman.label1.Text == str) {
-                     if (eleman.Type == Elements.ElementType.Kavram || eleman.Type == Elements.ElementType.ZamanRolesi || eleman.Type == Elements.ElementType.TersZamanRolesi) {
+                     if (eleman.Type == Elements.ElementType.Role || eleman.Type == Elements.ElementType.ZamanRolesi || eleman.Type == Elements.ElementType.TersZamanRolesi) {
                         return eleman;
                      }
                   }

@@ -33,6 +33,8 @@ namespace ESCS
 		public ModifNode modifNode;
 		public object tag;
 		public ArrayList route;
+		public CPoint(object parent) : this(parent, new Point(0,0), Sides.Null) {}
+		public CPoint(object parent, int x, int y) : this(parent, new Point(x,y), Sides.Null) {}
 		public CPoint(object parent, CPoint loConCp, Point lp, Sides s)
 		{
 			connectedPoint = loConCp;location = lp;mSide = s;

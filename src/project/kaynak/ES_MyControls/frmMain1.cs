@@ -1087,4 +1087,9 @@ namespace ESCS
 		
     }
 
+    internal class Lookup
+    {
+        public static Hashtable Table; // filled on first use by c1Motor1Faz
+    }
+
 }
