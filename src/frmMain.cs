@@ -73,6 +73,7 @@ namespace ESCS
 		#region textBox2
 		private void textBox2_Validated(object sender, System.EventArgs e)
 		{
+			if (this.textBox2.Tag==null) return; //Mono validates hidden controls on closing
 			Label lbl = (Label)this.textBox2.Tag;
 			lbl.Text=this.textBox2.Text;
 			if (lbl.Text=="")

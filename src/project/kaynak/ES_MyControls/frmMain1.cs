@@ -163,6 +163,7 @@ namespace ESCS
 			}
 			mCompiling = true;
 			c1GrupOlustur();
+			c1GrupKisadevreKontrol();
 			mCompiling = false;
 			scanTimer.Enabled = true;
 			c1ScanCircuit();
@@ -198,6 +199,13 @@ namespace ESCS
 				((Elements)al[0]).ChangeContacts((int)al[1]);
 			}
 			ways = new ArrayList();
+			foreach (ModifNode mn in alModifNode)
+			{
+				foreach (CPoint cpx in mn.alCP)
+				{
+					cpx.route = null;
+				}
+			}
 			foreach (ModifNode mn in alModifNode)
 			{
 				foreach (CPoint cpx in mn.alCP)
