@@ -335,6 +335,7 @@ namespace ESCS
 
                 }
             }
+            gp.CloseFigure(); // libgdiplus (Mono) makes a region only of closed figures
             this.Region = new Region(gp);
             return;
         }

@@ -46,6 +46,8 @@ namespace ESCS.Tests
                 {
                     var l = (Line)cp.ConnectedParent;
                     Assert.True(l.StartPoint.X == l.EndPoint.X || l.StartPoint.Y == l.EndPoint.Y);
+                    using (var g = l.CreateGraphics())
+                        Assert.False(l.Region.IsEmpty(g)); // the wire is drawn
                     Assert.Equal(cp.ToParentPoint(), cp.connectedPoint.ToParentPoint());
                     cp = l.nextCPoint(cp.connectedPoint);
                 }
