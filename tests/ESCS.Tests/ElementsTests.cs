@@ -123,5 +123,29 @@ namespace ESCS.Tests
                 Assert.Equal(new[] { nc.oCPoint(5) }, nc.oCPoint(2).arrCP);
             });
         }
+        [Fact]
+        public void DoubleClickedGroupIsDroppedWhereItWasDraggedOnDeselect()
+        {
+            Ui.Run(f =>
+            {
+                var r = Ui.Add(f, T.GucR, 100, 20);
+                var lamp = Ui.Add(f, T.Lamba, 100, 100);
+                var other = Ui.Add(f, T.Role, 300, 100);
+                f.Connect(r.oCPoint(0), lamp.oCPoint(0));
+                Ui.Call(f, "Elements_DoubleClick2", lamp, EventArgs.Empty);
+                var group = Ui.Get<Control>(f, "cntSelectedElements");
+                Assert.False(r.Visible);
+                f.cntSelectedElements_MouseDown(group, new MouseEventArgs(MouseButtons.Left, 1, 50, 50, 0));
+                f.cntSelectedElements_MouseMove(group, new MouseEventArgs(MouseButtons.Left, 0, 80, 90, 0));
+                Ui.Get<MenuItem>(f, "mnuEditDeselect").PerformClick();
+                Assert.False(group.Visible);
+                Assert.True(r.Visible && lamp.Visible);
+                Assert.Equal(new Point(130, 60), r.Location);
+                Assert.Equal(new Point(130, 140), lamp.Location);
+                Assert.Equal(new Point(300, 100), other.Location);
+                var wire = (Line)lamp.oCPoint(0).ConnectedParent;
+                Assert.Contains(lamp.oCPoint(0).ToParentPoint(), new[] { wire.StartPoint, wire.EndPoint });
+            });
+        }
     }
 }
