@@ -123,6 +123,7 @@ namespace ESCS.Tests
                 Assert.Equal(new[] { nc.oCPoint(5) }, nc.oCPoint(2).arrCP);
             });
         }
+
         [Fact]
         public void DoubleClickedGroupIsDroppedWhereItWasDraggedOnDeselect()
         {
