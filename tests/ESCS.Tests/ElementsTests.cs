@@ -125,6 +125,29 @@ namespace ESCS.Tests
         }
 
         [Fact]
+        public void DeleteRemovesElementAddedLastByLibraryWithItsLabelsAndKeepsTheRest()
+        {
+            Ui.Run(f =>
+            {
+                var r = Ui.Add(f, T.GucR, 100, 20);
+                var lamp = Ui.Add(f, T.Lamba, 100, 100);
+                f.Connect(r.oCPoint(0), lamp.oCPoint(0));
+                var lib = Ui.Get<frmLibrary>(f, "mFrmLibrary");
+                var tree = Ui.Get<TreeView>(lib, "treeLib");
+                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag.Equals(T.ZamanRolesi));
+                var before = f.pnlMain.Controls.Cast<Control>().ToArray();
+                Ui.Call(lib, "libElement_DoubleClick", null, EventArgs.Empty);
+                var relay = f.pnlMain.Controls.OfType<Elements>().Single(e => e.Type == T.ZamanRolesi);
+                Ui.Mouse(relay, "MouseDown");
+                Ui.Mouse(relay, "MouseUp");
+                Ui.Toolbar(f, "tbBtnDelete");
+                Assert.Equal(before, f.pnlMain.Controls.Cast<Control>().ToArray());
+                Assert.True(relay.IsDisposed);
+                Assert.Same(lamp.oCPoint(0), ((Line)r.oCPoint(0).ConnectedParent).nextCPoint(r.oCPoint(0).connectedPoint).connectedPoint);
+            });
+        }
+
+        [Fact]
         public void DoubleClickedGroupIsDroppedWhereItWasDraggedOnDeselect()
         {
             Ui.Run(f =>

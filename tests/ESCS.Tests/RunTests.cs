@@ -46,6 +46,25 @@ namespace ESCS.Tests
             });
         }
 
+        [Fact]
+        public void RunAfterDeletingWiredElementLeavesLooseWireEndsDeadAndRunsTheRest()
+        {
+            Ui.Run(f =>
+            {
+                var stop = Ui.Add(f, T.StopButon, 100, 80);
+                Ui.Chain(f, Ui.Add(f, T.GucR, 100, 20), stop, Ui.Add(f, T.GucN, 100, 160));
+                var loose = f.pnlMain.Controls.OfType<Line>().ToArray();
+                var lamp = Ui.Add(f, T.Lamba, 200, 80);
+                Ui.Chain(f, Ui.Add(f, T.GucR, 200, 20), lamp, Ui.Add(f, T.GucN, 200, 160));
+                Ui.Mouse(stop, "MouseDown");
+                Ui.Toolbar(f, "tbBtnDelete");
+                Run(f);
+                Assert.Equal(2, lamp.State);
+                Assert.All(f.pnlMain.Controls.OfType<Line>(), l => Assert.Equal(loose.Contains(l) ? 1 : 2, l.State));
+                Assert.Empty(Ui.Boxes);
+            });
+        }
+
         [Theory]
         [InlineData("RtoN", "This connection have shortcircuit")]
         [InlineData("RtoS", "This connection have shortcircuit")]

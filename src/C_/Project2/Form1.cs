@@ -578,12 +578,12 @@ namespace ESCS {
                         //pnlmain den çıkar
                         pnlMain.Controls.Remove(eleman);
                         if (pnlMain.Controls.IndexOf(eleman.label1) != -1) {
+                           if (pnlMain.Controls.IndexOf(eleman.label1) < k) k--;
                            pnlMain.Controls.Remove(eleman.label1);
-                           k--;
                         }
                         if (pnlMain.Controls.IndexOf(eleman.label2) != -1) {
+                           if (pnlMain.Controls.IndexOf(eleman.label2) < k) k--;
                            pnlMain.Controls.Remove(eleman.label2);
-                           k--;
                         }
                         //kendinden birleşik olanlara bakılıyor
                         //eğer birleşikse etiketlerine "..." verip birleşikliği bitiriyor

@@ -454,7 +454,7 @@ namespace ESCS
 					modifnode.alCP.Add(cp);
 					cp.modifNode = modifnode;
 				}
-				while (cp.ConnectedParent.ToString() == "ESCS.Line")
+				while (cp.ConnectedParent != null && cp.ConnectedParent.ToString() == "ESCS.Line")
 				{
 					c1ModifCP(cp, true);
 					cp = cp.connectedPoint;
@@ -463,6 +463,7 @@ namespace ESCS
 					modifnode.alLine.Add(lx);
 					cp = lx.nextCPoint(cp);
 				}
+				if (cp.ConnectedParent == null) return; // a loose wire end reaches nothing
 				switch (cp.ConnectedParent.ToString())
 				{
 					case "ESCS.Elements":
