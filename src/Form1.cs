@@ -445,6 +445,7 @@ namespace ESCS
 					}
 					line1.EndPoint = p;
 					line1.BringToFront();
+					gLine = null; gDot = null;
 					pnlMain_Search(sender, p, radius);
 					if ( gLine != null)
 					{

@@ -102,7 +102,7 @@ namespace ESCS
 		}
 		private void lblText_MouseLeave(object sender, EventArgs e)
 		{
-			if (State==States.Norm)
+			if (State==States.Norm && !((Label)sender).Bounds.Contains(pnlMain.PointToClient(Control.MousePosition))) //Mono raises it under the pointer when the border changes
 			{
 				((Label)sender).BackColor=pnlMain.BackColor;
 				((Label)sender).BorderStyle=BorderStyle.None;

@@ -57,6 +57,50 @@ namespace ESCS.Tests
         }
 
         [Fact]
+        public void WireDrawnPastAnotherWireIsMadeOnTheTerminalWhereItIsLetGo()
+        {
+            Ui.Run(f =>
+            {
+                var a = Ui.Add(f, T.Lamba, 100, 100);
+                f.Connect(a.oCPoint(1), Ui.Add(f, T.Lamba, 100, 260).oCPoint(0));
+                var c = Ui.Add(f, T.Lamba, 114, 200); // its terminal 14 px beside that wire
+                var b = Ui.Add(f, T.Lamba, 250, 100);
+                Point from = b.oCPoint(1).ToParentPoint(), to = c.oCPoint(0).ToParentPoint();
+                Ui.Call(b, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, from.X - b.Left, from.Y - b.Top, 0));
+                var dot1 = Ui.Get<Dot>(f, "dot1");
+                Ui.Mouse(dot1, "MouseDown", from.X - dot1.Left, from.Y - dot1.Top);
+                Ui.Mouse(dot1, "MouseMove", to.X - 12 - dot1.Left, to.Y - dot1.Top); // by the wire
+                Ui.Mouse(dot1, "MouseMove", to.X - dot1.Left, to.Y - dot1.Top);
+                Ui.Mouse(dot1, "MouseUp", to.X - dot1.Left, to.Y - dot1.Top);
+                Assert.NotNull(c.oCPoint(0).connectedPoint);
+                Assert.NotNull(b.oCPoint(1).connectedPoint);
+            });
+        }
+
+        [Fact]
+        public void DescriptionTextIsResizedByItsCornerWhileThePointerRestsThere()
+        {
+            Ui.Run(f =>
+            {
+                Ui.Get<MenuItem>(f, "mnuEditAddtext").PerformClick();
+                var text = f.pnlMain.Controls.OfType<Label>().Single(l => "desc".Equals(l.Tag));
+                var corner = new Point(text.Width - 4, text.Height - 4);
+                Cursor.Position = text.PointToScreen(corner);
+                Ui.Call(text, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, corner.X, corner.Y, 0));
+                Assert.Equal(BorderStyle.Fixed3D, text.BorderStyle);
+                Ui.Call(text, "OnMouseLeave", EventArgs.Empty); // as Mono raises it for the new border, under the pointer
+                Assert.Equal(BorderStyle.Fixed3D, text.BorderStyle);
+                Ui.Mouse(text, "MouseDown", corner.X, corner.Y);
+                Ui.Mouse(text, "MouseMove", 200, 80);
+                Ui.Mouse(text, "MouseUp", 200, 80);
+                Assert.Equal(new Size(200, 80), text.Size);
+                Cursor.Position = f.pnlMain.PointToScreen(new Point(400, 400));
+                Ui.Call(text, "OnMouseLeave", EventArgs.Empty);
+                Assert.Equal(BorderStyle.None, text.BorderStyle);
+            });
+        }
+
+        [Fact]
         public void ContextMenuRotatesTerminalsAndColoursLamp()
         {
             Ui.Run(f =>
