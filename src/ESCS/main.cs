@@ -738,7 +738,7 @@ namespace ESCS
         private void printPreviewDialog1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             printPreviewDialog1.Hide();
-            e.Cancel = true;
+            e.Cancel = !printPreviewDialog1.Modal; //a modal dialog is kept when it closes; Mono ends ShowDialog only then
         }
 
 		private sealed class CircuitFileBinder : SerializationBinder

@@ -126,7 +126,14 @@ namespace ESCS
 
 		private void mnuHelpWeb_Click(object sender, System.EventArgs e)
 		{
-			System.Diagnostics.Process.Start("http://www.product-site.example/?ref=EKTS");			
+			try
+			{
+				System.Diagnostics.Process.Start("http://www.product-site.example/?ref=EKTS");			
+			}
+			catch (System.ComponentModel.Win32Exception) //Mono can't open an address itself: the desktop's browser opens it
+			{
+				System.Diagnostics.Process.Start("xdg-open", "http://www.product-site.example/?ref=EKTS");
+			}
 		}
 		#endregion
 

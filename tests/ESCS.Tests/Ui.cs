@@ -82,6 +82,18 @@ namespace ESCS.Tests
             return cond();
         }
 
+        /// <summary>Points the environment variable at a script that writes down the arguments it is started with; returns the file it writes.</summary>
+        public static string Recorder(string variable)
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "escs-" + variable)).FullName;
+            string script = Path.Combine(dir, "record"), log = Path.Combine(dir, "log");
+            File.Delete(log);
+            File.WriteAllText(script, "#!/bin/sh\necho \"$@\" >> '" + log + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+            Environment.SetEnvironmentVariable(variable, script);
+            return log;
+        }
+
         public static object Call(object o, string name, params object[] args)
         {
             var m = o.GetType().GetMethods(All).First(x => x.Name == name && x.GetParameters().Length == args.Length
