@@ -14,13 +14,8 @@ namespace ESCS.Tests
         {
             Ui.Run(f =>
             {
-                var lib = Ui.Get<frmLibrary>(f, "mFrmLibrary");
-                var tree = Ui.Get<TreeView>(lib, "treeLib");
-                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag.Equals(T.Lamba));
-                Assert.Equal(T.Lamba, Ui.Get<Elements>(lib, "libElement").Type);
-                Ui.Call(lib, "libElement_DoubleClick", null, EventArgs.Empty);
-                var e = f.pnlMain.Controls.OfType<Elements>().Single();
-                Assert.Equal(T.Lamba, e.Type);
+                var e = Ui.AddFromLibrary(f, T.Lamba);
+                Assert.Same(e, f.pnlMain.Controls.OfType<Elements>().Single());
                 Assert.Contains(e.label1, f.pnlMain.Controls.Cast<Control>());
                 Assert.True(f.Changed);
             });
@@ -176,12 +171,8 @@ namespace ESCS.Tests
                 var r = Ui.Add(f, T.GucR, 100, 20);
                 var lamp = Ui.Add(f, T.Lamba, 100, 100);
                 f.Connect(r.oCPoint(0), lamp.oCPoint(0));
-                var lib = Ui.Get<frmLibrary>(f, "mFrmLibrary");
-                var tree = Ui.Get<TreeView>(lib, "treeLib");
-                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag.Equals(T.ZamanRolesi));
                 var before = f.pnlMain.Controls.Cast<Control>().ToArray();
-                Ui.Call(lib, "libElement_DoubleClick", null, EventArgs.Empty);
-                var relay = f.pnlMain.Controls.OfType<Elements>().Single(e => e.Type == T.ZamanRolesi);
+                var relay = Ui.AddFromLibrary(f, T.ZamanRolesi);
                 Ui.Mouse(relay, "MouseDown");
                 Ui.Mouse(relay, "MouseUp");
                 Ui.Toolbar(f, "tbBtnDelete");

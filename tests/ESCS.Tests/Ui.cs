@@ -120,6 +120,17 @@ namespace ESCS.Tests
             return e;
         }
 
+        /// <summary>Adds an element as a user does: picks its type in the library's tree and double-clicks it.</summary>
+        public static Elements AddFromLibrary(frmMain f, Elements.ElementType type)
+        {
+            var lib = Get<frmLibrary>(f, "mFrmLibrary");
+            var tree = Get<TreeView>(lib, "treeLib");
+            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag.Equals(type));
+            Assert.Equal(type, Get<Elements>(lib, "libElement").Type);
+            Call(lib, "libElement_DoubleClick", null, EventArgs.Empty);
+            return f.pnlMain.Controls.OfType<Elements>().Single(e => e.Type == type);
+        }
+
         /// <summary>Links a contact to its relay the way a user does: its label's combo box.</summary>
         public static void Link(frmMain f, Elements contact, Elements relay)
         {
