@@ -154,7 +154,7 @@ namespace ESCS
 						if ( l == line1 )
 							break;
 						e.Graphics.DrawLine(Pens.Red, l.StartPoint, l.EndPoint);
-						greg.AddRectangle(new Rectangle(l.Location, l.Size));
+						greg.AddRectangle(new Rectangle(pDraw.X + l.Location.X, pDraw.Y + l.Location.Y, l.Size.Width, l.Size.Height));
 						break;
 					case "ESCS.Dot":
 						d = (Dot)s;
@@ -170,6 +170,7 @@ namespace ESCS
 				}
 			}				
 			cntSelectedElements.Region = new Region(greg);
+			greg.Dispose();
 
 		} //cntSelectedElements_Paint
 

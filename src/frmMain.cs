@@ -42,6 +42,7 @@ namespace ESCS
 				{
 					e.Graphics.DrawLine(p,new Point(i*page_w+posx,0),new Point(i*page_w+posx,h));
 				}
+				p.Dispose();
 				this.pnlMain.ResumeLayout();
 			}
 			this.pnlMain.ResumeLayout(true);
@@ -155,6 +156,8 @@ namespace ESCS
 		{
 			Label lbl =(Label)contextMenu2.SourceControl;
 			pnlMain.Controls.Remove(lbl);
+			lbl.Dispose();
+			Changed=true;
 		}
 		private void cntMenuEditText_Click(object sender, System.EventArgs e)
 		{
@@ -355,22 +358,32 @@ namespace ESCS
 			{
 				this.WindowState=FormWindowState.Normal;
 			}
-			System.IO.FileStream s = System.IO.File.Create(Application.StartupPath+"/escs.cfg");
-			System.IO.BinaryWriter bw = new System.IO.BinaryWriter(s);
-			bw.Write(sConfigHeader);
-			bw.Write((int)ws);
-			bw.Write(this.Location.X);
-			bw.Write(this.Location.Y);
-			bw.Write(this.Size.Width);
-			bw.Write(this.Size.Height);
-			bw.Write(this.mFrmLibrary.Location.X);
-			bw.Write(this.mFrmLibrary.Location.Y);
-			bw.Write(this.mFrmLibrary.Size.Width);
-			bw.Write(this.mFrmLibrary.Size.Height);
-			bw.Write(this.mFrmLibrary.Visible);
-			bw.Write(this.iLng);
-			bw.Flush();
-			s.Close();
+			System.IO.FileStream s = null;
+			try
+			{
+				s = System.IO.File.Create(Application.StartupPath+"/escs.cfg");
+				System.IO.BinaryWriter bw = new System.IO.BinaryWriter(s);
+				bw.Write(sConfigHeader);
+				bw.Write((int)ws);
+				bw.Write(this.Location.X);
+				bw.Write(this.Location.Y);
+				bw.Write(this.Size.Width);
+				bw.Write(this.Size.Height);
+				bw.Write(this.mFrmLibrary.Location.X);
+				bw.Write(this.mFrmLibrary.Location.Y);
+				bw.Write(this.mFrmLibrary.Size.Width);
+				bw.Write(this.mFrmLibrary.Size.Height);
+				bw.Write(this.mFrmLibrary.Visible);
+				bw.Write(this.iLng);
+				bw.Flush();
+			}
+			catch (Exception)
+			{
+			}
+			finally
+			{
+				if (s!=null) s.Close();
+			}
 		}
 
 		private void sCaptionsLoad()
@@ -550,6 +563,11 @@ namespace ESCS
 						break;
 					case DialogResult.Yes:
 						pnlMain_Save(false);
+						if (Changed) //the save was cancelled
+						{
+							e.Cancel=true;
+							return;
+						}
 						break;
 					case DialogResult.Cancel:
 						e.Cancel=true;

@@ -185,6 +185,7 @@ namespace ESCS
 			MyImage.Save(imFileName,imFormat);
 			// Cleanup.
 			MyGraphics.Dispose();
+			MyImage.Dispose();
 		}
 		private void pnlMain_Save(bool saveAs)
 		{
@@ -399,8 +400,6 @@ namespace ESCS
 			System.Collections.ArrayList alLabelsC = new ArrayList();
 			System.Collections.ArrayList alOthers = new ArrayList();
 
-			pnlMain.SuspendLayout();
-
 			strStatus = "stOpening";
 			statusBar1.Text = htCaptionsGet(strStatus);
 			if(openFileDialog1.ShowDialog() == DialogResult.OK)
@@ -413,10 +412,22 @@ namespace ESCS
 				    string headerInfo;
 				    BinaryFormatter serializer = new BinaryFormatter();
 				    serializer.Binder = new CircuitFileBinder();
-				    headerInfo = serializer.Deserialize(ESCread).ToString();
-				    //Deserialise.
-				    alFreeCPoints = (ArrayList)serializer.Deserialize(ESCread);
-				    ESCread.Close();
+				    try
+				    {
+					    headerInfo = serializer.Deserialize(ESCread).ToString();
+					    //Deserialise.
+					    alFreeCPoints = (ArrayList)serializer.Deserialize(ESCread);
+				    }
+				    catch (Exception)
+				    {
+					    progressBar1.Visible = false;
+					    MessageBox.Show(htCaptionsGet("alertError12"));
+					    return;
+				    }
+				    finally
+				    {
+					    ESCread.Close();
+				    }
 				    FileName = openFileDialog1.FileName;
 				    this.Text = "EKTS - "+((string)FileName).Substring(FileName.LastIndexOf(@"\")+1);
                     
@@ -424,6 +435,7 @@ namespace ESCS
 				else return;
 			}
 			else	return;
+			pnlMain.SuspendLayout();
 			progressBar1.Value = 10;
 			int i=0;
 
@@ -594,7 +606,7 @@ namespace ESCS
 				DR = System.Windows.Forms.MessageBox.Show(htCaptionsGet("alertSaveChanges") + fn + " ?","EKTS",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question);
 				switch (DR)
 				{
-					case DialogResult.Yes:pnlMain_Save(false);break;
+					case DialogResult.Yes:pnlMain_Save(false);if(Changed)return false;break;
 					case DialogResult.No:break;
 					case DialogResult.Cancel:return false;
 					default:System.Windows.Forms.MessageBox.Show("different return value from dialog in pnlMain_New()");break;
@@ -678,6 +690,7 @@ namespace ESCS
 
 		private void printDocument1_EndPrint(object sender, System.Drawing.Printing.PrintEventArgs e)
 		{
+			((Bitmap)alPrintVars[0]).Dispose();
 			alPrintVars.Clear();
 		}
 

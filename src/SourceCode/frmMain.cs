@@ -20,10 +20,13 @@ namespace ESCS
 			if(alSummary.Count > 0)
 			{
 				if(alSumWidht == null)
+				{
+					f.Dispose();
 					return;
+				}
 				// header
 				Elements tmpElement = (Elements) alSummaryHeader[4];
-				e.Graphics.FillRectangle(Brushes.White, 0,0,pnlSummary.Width, pnlSummary.Width);
+				e.Graphics.FillRectangle(Brushes.White, 0,0,pnlSummary.Width, pnlSummary.Height);
 				e.Graphics.FillRectangle(Brushes.Gainsboro, 0, yPos, pnlSummary.Width, tmpElement.Height + yOff*2);
 				yPos += yOff;
 				e.Graphics.DrawString(alSummaryHeader[1].ToString(), f, Brushes.Black, alSumWidht[0] + yOff, yPos);
@@ -73,6 +76,7 @@ namespace ESCS
 				e.Graphics.DrawString(htCaptionsGet("sumNoSummary"), f, Brushes.Black, 20, 10);
 			}
 			e.Graphics.DrawRectangle(Pens.Black, 0,0,pnlSummary.Width-1, pnlSummary.Height-1);
+			f.Dispose();
 		}
 
 		private void pnlSummary_Click(object sender, System.EventArgs e)

@@ -531,6 +531,7 @@ namespace ESCS
                     }
                 }
             }
+            sf.Dispose();
             g.Restore(gs);
         }
     }

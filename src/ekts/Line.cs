@@ -241,6 +241,13 @@ namespace ESCS
             base.OnPaint(pe);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+                components.Dispose();
+            base.Dispose(disposing);
+        }
+
         #region Component Designer generated code
 
         /// <summary>
@@ -336,7 +343,10 @@ namespace ESCS
                 }
             }
             gp.CloseFigure(); // libgdiplus (Mono) makes a region only of closed figures
+            Region old = this.Region;
             this.Region = new Region(gp);
+            if (old != null) old.Dispose();
+            gp.Dispose();
             return;
         }
 

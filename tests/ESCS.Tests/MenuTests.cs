@@ -42,6 +42,54 @@ namespace ESCS.Tests
         }
 
         [Fact]
+        public void NewAndCloseKeepTheCircuitWhenItsSaveIsCancelled()
+        {
+            Ui.Run(f =>
+            {
+                var lamp = Ui.AddFromLibrary(f, T.Lamba);
+                var save = Ui.Get<SaveFileDialog>(f, "saveFileDialog1");
+                Ui.Answer = DialogResult.Yes;
+                Ui.AnswerFileDialog(save, null);
+                Ui.Get<MenuItem>(f, "mnuFileNew").PerformClick();
+                Assert.Contains(lamp, f.pnlMain.Controls.Cast<Control>());
+                Assert.True(f.Changed);
+                Ui.AnswerFileDialog(save, null);
+                f.Close();
+                Assert.True(f.Visible);
+                Assert.Equal(2, Ui.Boxes.Count);
+            });
+        }
+
+        [Fact]
+        public void OpenReadsBackASavedCircuitAndSaysSoOfADamagedFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "escs-test.esc");
+            File.Delete(file);
+            Ui.Run(f =>
+            {
+                var lamp = Ui.Add(f, T.Lamba, 100, 100);
+                f.Connect(Ui.Add(f, T.GucR, 100, 20).oCPoint(0), lamp.oCPoint(0));
+                Ui.AnswerFileDialog(Ui.Get<SaveFileDialog>(f, "saveFileDialog1"), file);
+                Ui.Get<MenuItem>(f, "mnuFileSaveAs").PerformClick();
+                Assert.False(f.Changed);
+                var open = Ui.Get<OpenFileDialog>(f, "openFileDialog1");
+                Ui.AnswerFileDialog(open, file);
+                Ui.Get<MenuItem>(f, "mnuFileOpen").PerformClick();
+                var opened = f.pnlMain.Controls.OfType<Elements>().Single(e => e.Type == T.Lamba);
+                Assert.NotSame(lamp, opened);
+                Assert.Equal(new Point(100, 100), opened.Location);
+                Assert.Equal(T.GucR, ((Elements)((Line)opened.oCPoint(0).ConnectedParent).nextCPoint(opened.oCPoint(0).connectedPoint).ConnectedParent).Type);
+                File.WriteAllText(file, "not a circuit");
+                Ui.AnswerFileDialog(open, file);
+                Ui.Get<MenuItem>(f, "mnuFileOpen").PerformClick();
+                Assert.Equal(new[] { "File read error. " }, Ui.Boxes);
+                Assert.False(Ui.Get<ProgressBar>(f, "progressBar1").Visible);
+                Assert.True(f.Visible);
+                File.Delete(file);
+            });
+        }
+
+        [Fact]
         public void PrintCutsACircuitLargerThanAPageIntoPagesRowByRow()
         {
             Ui.Run(f =>

@@ -104,6 +104,25 @@ namespace ESCS.Tests
             });
         }
 
+        [Fact]
+        public void RunAfterTheUnlinkedContactIsLinkedScansTheWholeCircuit()
+        {
+            Ui.Run(f =>
+            {
+                var contact = Ui.Add(f, T.KapaliKontak, 100, 80);
+                var lamp = Ui.Add(f, T.Lamba, 100, 160);
+                Ui.Chain(f, Ui.Add(f, T.GucR, 100, 20), contact, lamp, Ui.Add(f, T.GucN, 100, 240));
+                var k1 = Ui.Add(f, T.Role, 300, 100);
+                Ui.Toolbar(f, "tbBtnRun");
+                Assert.True(Ui.Until(() => Ui.Boxes.Count > 0));
+                Assert.Equal(0, f.State);
+                Ui.Link(f, contact, k1);
+                Run(f);
+                Assert.Equal(2, lamp.State);
+                Assert.Single(Ui.Boxes);
+            });
+        }
+
         /// <summary>R - switch - coil - N at x; returns the switch.</summary>
         static Elements Switched(frmMain f, Elements coil, int x)
         {

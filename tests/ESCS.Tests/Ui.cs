@@ -20,6 +20,8 @@ namespace ESCS.Tests
     static class Ui
     {
         public static List<string> Boxes = new List<string>();
+        /// <summary>The button the message boxes are answered with; None closes them.</summary>
+        public static DialogResult Answer;
         const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
         public static string Config => Path.Combine(Application.StartupPath, "escs.cfg");
@@ -35,6 +37,7 @@ namespace ESCS.Tests
                 try
                 {
                     Boxes.Clear();
+                    Answer = DialogResult.None;
                     File.Copy(Path.Combine(Path.GetDirectoryName(new Uri(typeof(frmMain).Assembly.CodeBase).LocalPath), "ulng.txt"),
                         Path.Combine(Application.StartupPath, "ulng.txt"), true);
                     if (!keepConfig) File.Delete(Config);
@@ -64,7 +67,8 @@ namespace ESCS.Tests
                 if (f.GetType().Name == "MessageBoxForm")
                 {
                     Boxes.Add((string)f.GetType().GetField("msgbox_text", All).GetValue(f));
-                    f.Close();
+                    if (Answer == DialogResult.None) f.Close();
+                    else f.DialogResult = Answer;
                 }
         }
 
@@ -92,6 +96,21 @@ namespace ESCS.Tests
             System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
             Environment.SetEnvironmentVariable(variable, script);
             return log;
+        }
+
+        /// <summary>Answers the file dialog the next time it shows: picks the file, or cancels where it is null.</summary>
+        public static void AnswerFileDialog(FileDialog d, string file)
+        {
+            Func<string, object> field = name => typeof(FileDialog).GetField(name, All).GetValue(d);
+            var t = new System.Windows.Forms.Timer { Interval = 50 };
+            t.Tick += (s, e) =>
+            {
+                if (!((Form)field("form")).Visible) return;
+                t.Dispose();
+                ((ComboBox)field("fileNameComboBox")).Text = file;
+                ((Button)field(file == null ? "cancelButton" : "openSaveButton")).PerformClick();
+            };
+            t.Start();
         }
 
         public static object Call(object o, string name, params object[] args)

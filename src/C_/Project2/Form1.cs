@@ -689,6 +689,7 @@ namespace ESCS {
                      MessageBox.Show("hata node silerken iki linelerin tipleri: l1=" + l1.Type + " , l2=" + l2.Type);
                   }
                   pnlMain.Controls.Remove(d);
+                  d.Dispose();
                } else if (emptyCount > 2) {
                   pnlMainDeselect(d);
                   pnlMain_Delete();

@@ -61,7 +61,7 @@ namespace ESCS
 			}
 			for (int i=0; i<mCPoint.Length; i++)
 				if (mCPoint[i].ConnectedParent != null)
-					if (mCPoint[i].ConnectedParent.ToString() == "ESCS.Line")
+					if (mCPoint[i].ConnectedParent.GetType().ToString() == "ESCS.Line")
 						((Line)mCPoint[i].ConnectedParent).Selected = value;
 			}
 		}
@@ -156,7 +156,10 @@ namespace ESCS
 		{
 			GraphicsPath p= new GraphicsPath();
 			p.AddEllipse(new Rectangle(0,0,Size.Width-1,Size.Height-1));
+			Region old = this.Region;
 			this.Region = new Region(p);
+			if (old != null) old.Dispose();
+			p.Dispose();
 		}
 		public void ResetModify()
 		{

@@ -80,7 +80,7 @@ namespace ESCS
 		{
 			if (textBox1.Tag.ToString() == "2")
 			{
-				if (!Char.IsDigit(e.KeyChar))
+				if (!Char.IsDigit(e.KeyChar) && e.KeyChar != (char)Keys.Back)
 				{
 					e.Handled = true;
 				}
@@ -369,6 +369,7 @@ namespace ESCS
 							{
 								elm.Alert = true;
 								MessageBox.Show(htCaptionsGet("alertError2"));
+								c1ResetModify();
 								State = 0;
 								return;
 							}
@@ -382,6 +383,7 @@ namespace ESCS
 							{
 								elm.Alert = true;
 								MessageBox.Show(htCaptionsGet("alertError3"));
+								c1ResetModify();
 								State = 0;
 								return;
 							}
@@ -389,6 +391,7 @@ namespace ESCS
 							{
 								elm.Alert = true;
 								MessageBox.Show(htCaptionsGet("alertError1"));
+								c1ResetModify();
 								State = 0;
 								return;
 							}
