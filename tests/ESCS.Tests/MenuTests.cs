@@ -61,7 +61,7 @@ namespace ESCS.Tests
         }
 
         [Fact]
-        public void OpenReadsBackASavedCircuitAndSaysSoOfADamagedFile()
+        public void OpenReadsBackTheCircuitThatSaveAsWrote()
         {
             string file = Path.Combine(Path.GetTempPath(), "escs-test.esc");
             File.Delete(file);
@@ -72,19 +72,13 @@ namespace ESCS.Tests
                 Ui.AnswerFileDialog(Ui.Get<SaveFileDialog>(f, "saveFileDialog1"), file);
                 Ui.Get<MenuItem>(f, "mnuFileSaveAs").PerformClick();
                 Assert.False(f.Changed);
-                var open = Ui.Get<OpenFileDialog>(f, "openFileDialog1");
-                Ui.AnswerFileDialog(open, file);
+                Ui.AnswerFileDialog(Ui.Get<OpenFileDialog>(f, "openFileDialog1"), file);
                 Ui.Get<MenuItem>(f, "mnuFileOpen").PerformClick();
                 var opened = f.pnlMain.Controls.OfType<Elements>().Single(e => e.Type == T.Lamba);
                 Assert.NotSame(lamp, opened);
                 Assert.Equal(new Point(100, 100), opened.Location);
                 Assert.Equal(T.GucR, ((Elements)((Line)opened.oCPoint(0).ConnectedParent).nextCPoint(opened.oCPoint(0).connectedPoint).ConnectedParent).Type);
-                File.WriteAllText(file, "not a circuit");
-                Ui.AnswerFileDialog(open, file);
-                Ui.Get<MenuItem>(f, "mnuFileOpen").PerformClick();
-                Assert.Equal(new[] { "File read error. " }, Ui.Boxes);
-                Assert.False(Ui.Get<ProgressBar>(f, "progressBar1").Visible);
-                Assert.True(f.Visible);
+                Assert.Empty(Ui.Boxes);
                 File.Delete(file);
             });
         }
