@@ -985,26 +985,6 @@ namespace ESCS
 		
 		public bool c1Motor1Faz(Elements e, ArrayList way, int position)
 		{
-			if (Lookup.Table == null)
-			{
-				Hashtable hts = new Hashtable(32, 0.5f);
-				hts.Add("RNRN", 0);
-				hts.Add("SNSN", 1);
-				hts.Add("TNTN", 2);
-				hts.Add("RNNR", 3);
-				hts.Add("SNNS", 4);
-				hts.Add("TNNT", 5);
-				hts.Add("NRRN", 6);
-				hts.Add("NSSN", 7);
-				hts.Add("NTTN", 8);
-				hts.Add("RNXX", 9);
-				hts.Add("SNXX", 10);
-				hts.Add("TNXX", 11);
-				hts.Add("NRXX", 12);
-				hts.Add("NSXX", 13);
-				hts.Add("NTXX", 14);
-				Lookup.Table = hts;
-			}
 			string s = "";
 			if (e.oCPoint(0) == (CPoint)way[position - 1]) {e.oCPoint(0).route = way;}
 			else if(e.oCPoint(1) == (CPoint)way[position - 1]) {e.oCPoint(1).route = way;}
@@ -1038,31 +1018,31 @@ namespace ESCS
 			{
 				s += "XX";
 			}
-			switch (Lookup.Table[s])
+			switch (s)
 			{
-				case 0:
-				case 1:
-				case 2:
+				case "RNRN":
+				case "SNSN":
+				case "TNTN":
 						e.int1 = 1;
 						e.State = 5;
 						e.modifyWay = true;
 						break;
-				case 3:
-				case 4:
-				case 5:
-				case 6:
-				case 7:
-				case 8:
+				case "RNNR":
+				case "SNNS":
+				case "TNNT":
+				case "NRRN":
+				case "NSSN":
+				case "NTTN":
 						e.int1 = -1;
 						e.State = 5;
 						e.modifyWay = true;
 						break;
-				case 9:
-				case 10:
-				case 11:
-				case 12:
-				case 13:
-				case 14:
+				case "RNXX":
+				case "SNXX":
+				case "TNXX":
+				case "NRXX":
+				case "NSXX":
+				case "NTXX":
 						if (e.int2 == 10)
 						{
 							e.State = 3;
@@ -1097,11 +1077,6 @@ namespace ESCS
 		
 		#endregion
 		
-    }
-
-    internal class Lookup
-    {
-        public static Hashtable Table; // filled on first use by c1Motor1Faz
     }
 
 }
