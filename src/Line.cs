@@ -176,14 +176,13 @@ namespace ESCS
             {
                 if (value != null)
                 {
-                    CPoint temp = value;
-                    if (cp1.location != temp.location)
+                    if (cp1.location != value.location)
                     {
-                        cp1 = temp;
+                        cp1 = value;
                         ChangeRegion();
                     }
                     else
-                        cp1 = temp;
+                        cp1 = value;
                 }
             }
         }
@@ -195,14 +194,13 @@ namespace ESCS
             {
                 if (value != null)
                 {
-                    CPoint temp = value;
-                    if (cp2.location != temp.location)
+                    if (cp2.location != value.location)
                     {
-                        cp2 = temp;
+                        cp2 = value;
                         ChangeRegion();
                     }
                     else
-                        cp2 = temp;
+                        cp2 = value;
                 }
             }
         }
@@ -347,7 +345,6 @@ namespace ESCS
             this.Region = new Region(gp);
             if (old != null) old.Dispose();
             gp.Dispose();
-            return;
         }
 
         public void RedrawLine()

@@ -286,7 +286,6 @@ namespace ESCS
 			Label l = (Label)sender;
 			if ( State == 0 )
 			{
-				Elements el = (Elements)l.Tag;
 				gLabel = l;
 				textBox1.Location = l.Location;
 				textBox1.Text = l.Text;
@@ -742,18 +741,16 @@ namespace ESCS
 
 		public void ConnectAndMove(CPoint lCpFrom, CPoint eCpTo)
 		{
-			CPoint cp = lCpFrom;
 			lCpFrom.connectedPoint = eCpTo;
-			eCpTo.connectedPoint = cp;
+			eCpTo.connectedPoint = lCpFrom;
 			//if oparent line ise hareket ettir.
 			if (lCpFrom.oParent.ToString() == "ESCS.Line")
 				lCpFrom.location = eCpTo.ToParentPoint();
 		}
 		public void ConnectAndMove(CPoint lCpFrom, CPoint lCpTo, Point pt)
 		{
-			CPoint cp = lCpFrom;
 			lCpFrom.connectedPoint = lCpTo;
-			lCpTo.connectedPoint = cp;
+			lCpTo.connectedPoint = lCpFrom;
 			if (lCpFrom.oParent.ToString() == "ESCS.Line" && lCpTo.oParent.ToString() == "ESCS.Line")
 			{
 				lCpTo.location = pt;

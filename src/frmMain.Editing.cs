@@ -615,7 +615,7 @@ namespace ESCS {
                      break;
                   case "ESCS.Dot":
                      Dot d = (Dot)pnlMain.Controls[k];
-                     if (d.Selected && ((Dot)d) != dot1 && ((Dot)d) != dot2) {
+                     if (d.Selected && d != dot1 && d != dot2) {
                         for (i = 0; i < d.mCPointLength(); i++) {
                            if (d.oCPoint(i).connectedPoint != null) {
                               d.oCPoint(i).connectedPoint.connectedPoint = null;

@@ -150,7 +150,6 @@ namespace ESCS
 					if((cp.modif == false)&&(cp.ConnectedParent != null))
 					{
 						System.Collections.ArrayList al;
-						al = new ArrayList();
 						al = (ArrayList)wayLine.Clone();
 						alWayLine.Add(al);
 						c1ShowWayLoop(alWayLine,al,cp,cp2);
@@ -429,7 +428,7 @@ namespace ESCS
 					    ESCread.Close();
 				    }
 				    FileName = openFileDialog1.FileName;
-				    this.Text = "EKTS - "+((string)FileName).Substring(FileName.LastIndexOf(@"\")+1);
+				    this.Text = "EKTS - "+FileName.Substring(FileName.LastIndexOf(@"\")+1);
                     
 				}
 				else return;
@@ -469,8 +468,6 @@ namespace ESCS
 
 				for(i=0;i<element.mCPointLength();i++)
 				{
-					cp1 = new CPoint(null);
-					cp0 = new CPoint(null);
 					cp0 = element.oCPoint(i);
 					iPointedId = (int)((System.Collections.ArrayList)alTemp[7])[i];
 					cp1 = (CPoint)alCPoints[iPointedId];
@@ -495,8 +492,6 @@ namespace ESCS
 				l.StartCPoint.location = (Point)alTemp[1];
 				l.EndCPoint.location = (Point)alTemp[2];
 				l.Type = alTemp[0].ToString();
-				cp1 = new CPoint(null);
-				cp0 = new CPoint(null);
 				cp0 = l.StartCPoint;
 				iPointedId = (int)alTemp[3];
 				cp1 = (CPoint)alCPoints[iPointedId];
@@ -505,8 +500,6 @@ namespace ESCS
 				alCPoints[iPointedId] = l.StartCPoint;
                 Trace.WriteLine(iPointedId.ToString() + ". " + ((CPoint)alCPoints[iPointedId]).oParent.ToString() + "\t" + ((CPoint)alCPoints[iPointedId]).tag.ToString());
 
-                cp1 = new CPoint(null);
-                cp0 = new CPoint(null);
                 cp0 = l.EndCPoint;
                 iPointedId = (int)alTemp[4];
                 cp1 = (CPoint)alCPoints[iPointedId];
@@ -527,8 +520,6 @@ namespace ESCS
 				dot.Origin = (Point)alTemp[0];
 				for(i=0;i<dot.mCPointLength();i++)
 				{
-					cp1 = new CPoint(null);
-					cp0 = new CPoint(null);
 					cp0 = dot.oCPoint(i);
 					iPointedId = (int)((System.Collections.ArrayList)alTemp[1])[i];
 					cp1 = (CPoint)alCPoints[iPointedId];
@@ -549,9 +540,8 @@ namespace ESCS
             Trace.WriteLine("-----------------------------");
             int iCPoint = 0, iEnum = 0;
 			progressBar1.Value = 80;
-			foreach(object o_temp in alCPoints)
+			foreach(CPoint temp in alCPoints)
 			{
-                CPoint temp = (CPoint)o_temp;
 				if(((int)temp.tag) != -1)
 				{
 					temp.connectedPoint = (CPoint)alCPoints[((int)temp.tag)];
@@ -593,7 +583,7 @@ namespace ESCS
 			strStatus = "stNewFile";
 			if(Changed == true)
 			{
-				System.Windows.Forms.DialogResult DR = new DialogResult();
+				System.Windows.Forms.DialogResult DR;
 				string fn;
 				if(FileName == null || FileName == "")
 				{

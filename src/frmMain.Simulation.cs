@@ -539,13 +539,11 @@ namespace ESCS
 					CPoint cp = (CPoint)o;
 					if (copx != null && copx.modifNode == cp.modifNode)
 					{
-						CPoint ebi = copx;
-						CPoint cof = cp;
 						ArrayList alOfAl = new ArrayList();
 						ArrayList al = new ArrayList();
 						alOfAl.Add(al);
 						c1ResetModify();
-						c1ShowWayLoop(alOfAl, al, ebi, cof);
+						c1ShowWayLoop(alOfAl, al, copx, cp);
 						if (alOfAl.Count == 0)
 						{
 							MessageBox.Show("Bu iki nokta bir ModifNodun icinde degil.");
@@ -587,7 +585,6 @@ namespace ESCS
 				{
 					if (cpx != cp)
 					{
-						aln = new ArrayList();
 						aln = (ArrayList)al.Clone();
 						c1CompleteWay(aln, cpx);
 					}
@@ -627,7 +624,6 @@ namespace ESCS
 					{
 						if (cpx.modifNode != null && !way.Contains(cpx.modifNode))
 						{
-							alx = new ArrayList();
 							alx = (ArrayList)way.Clone();
 							alx.Add(cpx);
 							alx.Add(cpx.modifNode);
@@ -635,7 +631,6 @@ namespace ESCS
 							{
 								if (!alx.Contains(cpy) && cpy != cp)
 								{
-									aln = new ArrayList();
 									aln = (ArrayList)alx.Clone();
 									c1CompleteWay(aln, cpy);
 								}
@@ -664,7 +659,6 @@ namespace ESCS
 				{
 					if (cpx != cp)
 					{
-						aln = new ArrayList();
 						aln = (ArrayList)al.Clone();
 						if (c1CompleteWay2(aln, cpx, cp2))
 						{
@@ -700,7 +694,6 @@ namespace ESCS
 			{
 				if (cpx.modifNode != null && !way.Contains(cpx.modifNode))
 				{
-					alx = new ArrayList();
 					alx = (ArrayList)way.Clone();
 					alx.Add(cpx);
 					alx.Add(cpx.modifNode);
@@ -708,7 +701,6 @@ namespace ESCS
 					{
 						if (!alx.Contains(cpy) && cpy != cp)
 						{
-							aln = new ArrayList();
 							aln = (ArrayList)alx.Clone();
 							if (c1CompleteWay2(aln, cpy, cp2))
 							{

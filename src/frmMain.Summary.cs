@@ -86,7 +86,7 @@ namespace ESCS
 
 		private void pnlSummary_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			if(State == (int) States.Norm && e.Button == MouseButtons.Left)
+			if(State == States.Norm && e.Button == MouseButtons.Left)
 			{
 				pnlSummary.Location = new Point(pnlSummary.Location.X + e.X - pTemp.X,
 					pnlSummary.Location.Y + e.Y - pTemp.Y);
