@@ -16,11 +16,11 @@ namespace ESCS
             tag = "";
         }
 
-        public bool is_connected_to(Elements.ElementType strType)
+        public bool is_connected_to(Elements.ElementType type)
         {
             foreach (CPoint temp in this.alCP)
             {
-                if (((Elements) temp.oParent).Type == strType)
+                if (((Elements) temp.oParent).Type == type)
                 {
                     return true;
                 }
@@ -28,11 +28,11 @@ namespace ESCS
             return false;
         }
 
-        public CPoint CP_connected_to(Elements.ElementType strType)
+        public CPoint CP_connected_to(Elements.ElementType type)
         {
             foreach (CPoint temp in this.alCP)
             {
-                if (((Elements) temp.oParent).Type == strType)
+                if (((Elements) temp.oParent).Type == type)
                 {
                     return temp;
                 }

@@ -160,8 +160,8 @@ namespace ESCS
 		}//Selected
 		//States
 		private int mState;
-		//0-Run,
-		//1-DEsign
+		//0-Design,
+		//1-Run
 		public int State
 		{
 			get{return mState;}
@@ -206,12 +206,12 @@ namespace ESCS
 					if(value!=0)	mState=value;
 					if(value==0)	
 					{
-						pnlMain_Run();				
+						pnlMain_Stop();				
 					}
 					else
 					{
-						//Stop all elements 
-						pnlMain_Stop();
+						//Run all elements 
+						pnlMain_Run();
 						compile1();
 					}
 				}
@@ -717,7 +717,7 @@ namespace ESCS
 			LoadConfig();
 			frmLibShow(mFrmLibrary.Visible);
 			ApplyLng();
-			pnlMain_Run();
+			pnlMain_Stop();
 		}
 
 		private void mnuWindowLibrary_Click(object sender, System.EventArgs e)

@@ -20,7 +20,7 @@ namespace ESCS
 			if(way == null)return true;
 			Elements element;
 			CPoint old_cp = null;
-			int temp = 0;
+			int position = 0;
 			foreach(object i in way)
 			{
 				if(i.GetType() == typeof(ESCS.Elements))
@@ -37,7 +37,7 @@ namespace ESCS
 							break;
 						case Elements.ElementType.BirFazMotor:
 						case Elements.ElementType.BirFazMotor2:
-                            if (c1Motor1Faz(element, way, temp)==false){ return false; }
+                            if (c1Motor1Faz(element, way, position)==false){ return false; }
 							break;
 					}
 				}
@@ -49,7 +49,7 @@ namespace ESCS
 					}
 					old_cp = (CPoint)i;
 				}
-				temp ++;
+				position ++;
 			}
 			return true;
 		}
@@ -236,7 +236,7 @@ namespace ESCS
 			System.Collections.ArrayList alElementsC = new ArrayList();
 			System.Collections.ArrayList alLinesC = new ArrayList();
 			System.Collections.ArrayList alDotsC = new ArrayList();
-			System.Collections.ArrayList alFreeCPoints = new ArrayList();
+			System.Collections.ArrayList alFile = new ArrayList();
 			System.Collections.ArrayList alCPointsC = new ArrayList();
 			System.Collections.ArrayList alLabels = new ArrayList();
 			System.Collections.ArrayList alOthers = new ArrayList();
@@ -360,18 +360,18 @@ namespace ESCS
 
 			progressBar1.Value = 90;
 
-			alFreeCPoints.Add(alElementsC);
-			alFreeCPoints.Add(alLinesC);
-			alFreeCPoints.Add(alDotsC);
-			alFreeCPoints.Add(alCPointsC);
-			alFreeCPoints.Add(alLabels);
-			alFreeCPoints.Add(alOthers);
+			alFile.Add(alElementsC);
+			alFile.Add(alLinesC);
+			alFile.Add(alDotsC);
+			alFile.Add(alCPointsC);
+			alFile.Add(alLabels);
+			alFile.Add(alOthers);
 			progressBar1.Value = 95;
 
 			Stream ESCwrite = File.Create(FileName);
 			BinaryFormatter serializer = new BinaryFormatter();
 			serializer.Serialize(ESCwrite,"BU DOSYA EKTS PROGRAMININ DOSYASIDIR");
-			serializer.Serialize(ESCwrite,alFreeCPoints);
+			serializer.Serialize(ESCwrite,alFile);
 			ESCwrite.Close();
 			progressBar1.Value = 100;
 			progressBar1.Visible = false;
@@ -392,7 +392,7 @@ namespace ESCS
 			ArrayList alDots = new ArrayList();
 			ArrayList alLabels = new ArrayList();
 
-			System.Collections.ArrayList alFreeCPoints = new ArrayList();
+			System.Collections.ArrayList alFile = new ArrayList();
 			System.Collections.ArrayList alDotsC = new ArrayList();
 			System.Collections.ArrayList alLinesC = new ArrayList();
 			System.Collections.ArrayList alCPointsC = new ArrayList();
@@ -415,7 +415,7 @@ namespace ESCS
 				    {
 					    headerInfo = serializer.Deserialize(ESCread).ToString();
 					    //Deserialise.
-					    alFreeCPoints = (ArrayList)serializer.Deserialize(ESCread);
+					    alFile = (ArrayList)serializer.Deserialize(ESCread);
 				    }
 				    catch (Exception)
 				    {
@@ -438,7 +438,7 @@ namespace ESCS
 			progressBar1.Value = 10;
 			int i=0;
 
-			foreach(System.Collections.ArrayList alTemp in (System.Collections.ArrayList)alFreeCPoints[3])
+			foreach(System.Collections.ArrayList alTemp in (System.Collections.ArrayList)alFile[3])
 			{
 				cp1 = new CPoint(null);
 				alCPoints.Add(cp1);
@@ -448,7 +448,7 @@ namespace ESCS
 				i ++;
 			}
 			progressBar1.Value = 20;
-			foreach(System.Collections.ArrayList alTemp in (System.Collections.ArrayList)alFreeCPoints[0])
+			foreach(System.Collections.ArrayList alTemp in (System.Collections.ArrayList)alFile[0])
 			{
 				element = new Elements((ESCS.Elements.ElementType)alTemp[0]);
 				if(alTemp.Count >= 10)
@@ -486,7 +486,7 @@ namespace ESCS
 			}
 			progressBar1.Value = 40;
             Trace.WriteLine("----------------------------------------");
-			foreach(System.Collections.ArrayList alTemp in (System.Collections.ArrayList)alFreeCPoints[1])
+			foreach(System.Collections.ArrayList alTemp in (System.Collections.ArrayList)alFile[1])
 			{
 				l = new Line();
 				l.StartCPoint.location = (Point)alTemp[1];
@@ -511,7 +511,7 @@ namespace ESCS
 				line_initialise(l);
 			}
 			progressBar1.Value = 60;
-			foreach(System.Collections.ArrayList alTemp in (System.Collections.ArrayList)alFreeCPoints[2])
+			foreach(System.Collections.ArrayList alTemp in (System.Collections.ArrayList)alFile[2])
 			{
 				dot = new Dot(true);
 
@@ -556,16 +556,16 @@ namespace ESCS
             
 			progressBar1.Value = 95;
 
-            if (alFreeCPoints.Count > 4)
+            if (alFile.Count > 4)
             {
-                foreach (System.Collections.ArrayList alTemp in (System.Collections.ArrayList)alFreeCPoints[4])
+                foreach (System.Collections.ArrayList alTemp in (System.Collections.ArrayList)alFile[4])
                 {
                     pnlMain_addLabel((string)alTemp[2], (System.Drawing.Point)alTemp[0], (System.Drawing.Size)alTemp[1]);
                 }
             }
-            if (alFreeCPoints.Count > 5)
+            if (alFile.Count > 5)
             {
-                alOthers = (ArrayList)alFreeCPoints[5];
+                alOthers = (ArrayList)alFile[5];
                 pnlMainShowSum((bool)alOthers[0]);
                 pnlSummary.Location = (Point)alOthers[1];
 

@@ -608,7 +608,7 @@ namespace ESCS
 			mFrmScreen.Show(); 
 		}
 		#region pnlMain simülasyon
-		private void pnlMain_Run()
+		private void pnlMain_Stop()
 		{
 			pnlMainDeselect(null);
 			foreach (MenuItem mi in mainMenu1.MenuItems)
@@ -645,7 +645,7 @@ namespace ESCS
 			scanTimer.Enabled=false;
 		}
 
-		private void pnlMain_Stop()
+		private void pnlMain_Run()
 		{
 			pnlMainDeselect(null);
 			this.Selected=false;
@@ -760,9 +760,9 @@ namespace ESCS
 				al1.Add(el.label1.Text);
 				al1.Add(0);//acik kontak sayýsý
 				al1.Add(0);//kapali kontak sayýsý
-				foreach (Elements al2 in el.alElements)
+				foreach (Elements contact in el.alElements)
 				{
-					switch (al2.Type)
+					switch (contact.Type)
 					{
 						case Elements.ElementType.AcikKontak:
 							al1[1] = (int)al1[1]+1;
