@@ -174,10 +174,10 @@ namespace ESCS
 				e.Alert=true;
 				switch (type)
 				{
-					case 0: //tümlleyici aláltma kontaklarý
+					case 0: //tümlleyici aláltma kontakları
 						MessageBox.Show(htCaptionsGet("alertError10"));
 						break;
-					case 1: //Motor yanýyor alarmý
+					case 1: //Motor yanıyor alarmı
 						MessageBox.Show(htCaptionsGet("alertMotor1"));
 						break;
 					default:
@@ -300,7 +300,7 @@ namespace ESCS
 		private void cntMenuColor_Click(object sender, System.EventArgs e)
 		{
 			Elements el = (Elements)contextMenu1.SourceControl;
-			Color[] colors={Color.Red, Color.Blue,Color.Green,Color.Magenta,Color.Yellow}; //sýrasý önemli
+			Color[] colors={Color.Red, Color.Blue,Color.Green,Color.Magenta,Color.Yellow}; //sırası önemli
 			el.mColor=colors[((MenuItem)sender).Index];
 		}
 		#endregion
@@ -624,7 +624,7 @@ namespace ESCS
 			tbBtnRun.ImageIndex=6;
 
 			tbBtnDelete.Enabled=false;
-			//gc birþeyleri tutuyor atýlanlarý boþalt
+			//gc birşeyleri tutuyor atılanları boşalt
 			if (alModifNode !=null)
 			{
 				foreach (ModifNode mn in alModifNode)
@@ -696,8 +696,8 @@ namespace ESCS
 			Elements el,h;
 			ArrayList al,al2;
 			bool b;
-			int i=3;//y yazý boþluðu;
-            int min = 10; // int value yazý geniþliði
+			int i=3;//y yazı boşluğu;
+            int min = 10; // int value yazı genişliği
             int chs = 7; // Character lenght bytes
 			foreach (Object o in pnlMain.Controls)
 			{
@@ -751,15 +751,15 @@ namespace ESCS
 		private void addToSummary(Elements el, ArrayList al)
 		{
 			ArrayList al1;
-            int min = 10; // int value yazý geniþliði
+            int min = 10; // int value yazı genişliği
 
 			if (el.Type==Elements.ElementType.Role || el.Type==Elements.ElementType.ZamanRolesi || el.Type==Elements.ElementType.TersZamanRolesi)
 			{
 				//röle params[3]
 				al1= new ArrayList();
 				al1.Add(el.label1.Text);
-				al1.Add(0);//acik kontak sayýsý
-				al1.Add(0);//kapali kontak sayýsý
+				al1.Add(0);//acik kontak sayısı
+				al1.Add(0);//kapali kontak sayısı
 				foreach (Elements contact in el.alElements)
 				{
 					switch (contact.Type)
