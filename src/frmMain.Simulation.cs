@@ -369,7 +369,6 @@ namespace ESCS
 							{
 								elm.Alert = true;
 								MessageBox.Show(htCaptionsGet("alertError2"));
-								c1ResetModify();
 								State = 0;
 								return;
 							}
@@ -383,7 +382,6 @@ namespace ESCS
 							{
 								elm.Alert = true;
 								MessageBox.Show(htCaptionsGet("alertError3"));
-								c1ResetModify();
 								State = 0;
 								return;
 							}
@@ -391,7 +389,6 @@ namespace ESCS
 							{
 								elm.Alert = true;
 								MessageBox.Show(htCaptionsGet("alertError1"));
-								c1ResetModify();
 								State = 0;
 								return;
 							}

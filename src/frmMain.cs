@@ -636,6 +636,7 @@ namespace ESCS
 				}
 			}
 			alModifNode=null;
+			if (alModifCP!=null) c1ResetModify();
 			alStrLabel=null;
 			ways=null;
 			alChangeContacts = new ArrayList();
